@@ -65,6 +65,10 @@ public class GoogleMobileAdsScript : MonoBehaviour
 	{
 		string adUnitId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
 		
+		if (interstitial != null)
+		{
+			interstitial.Destroy();
+		}
 		interstitial = new InterstitialAd(adUnitId);
 
 		// Load an interstitial ad

@@ -58,4 +58,7 @@ public class InterstitialAd
         loaded = false;
         Console.WriteLine("[ad] interstitial shown");
     }
+
+    /// <summary>Releases the ad; it can't be shown after.</summary>
+    public void Destroy() => loaded = false;
 }
