@@ -63,9 +63,9 @@ public class GameManagerHUD : MonoBehaviour
         hudDetails.lblLevel.text = Application.loadedLevelName;
     }
 
-    public void ShowHUD_Score(long m)
+    public void ShowHUD_Score(long score)
     {
-        hudDetails.lblScore.text = string.Empty + m;
+        hudDetails.lblScore.text = string.Empty + score;
         countShowAds++;
 
         if (countShowAds > 300)
@@ -73,13 +73,13 @@ public class GameManagerHUD : MonoBehaviour
             countShowAds = 0;
         }
     }
-    public void ShowHUD_Move(int s)
+    public void ShowHUD_Move(int move)
     {
-        hudDetails.lblMove.text = string.Empty + s;
+        hudDetails.lblMove.text = string.Empty + move;
     }
-    public void ShowHUD_Time(int t)
+    public void ShowHUD_Time(int time)
     {
-        hudDetails.lblTime.text = string.Empty + t;
+        hudDetails.lblTime.text = string.Empty + time;
     }
 
     public void HUDBot_ClickSetting()
@@ -194,20 +194,20 @@ public class GameManagerHUD : MonoBehaviour
 	{
         GoogleMobileAdsScript.HideBanner();
 	}
-	public void ShowBonusWindow(bool f = true)
+	public void ShowBonusWindow(bool show = true)
 	{
-        bonusWindow.SetActive(f);
+        bonusWindow.SetActive(show);
 	}
-	public void ShowGameOverWindow(bool f = true)
+	public void ShowGameOverWindow(bool show = true)
 	{
-        if (f)
+        if (show)
             ShowAds();
-        gameOverWindow.SetActive(f);
+        gameOverWindow.SetActive(show);
 	}
 
-	public void ShowGameWinWindow(bool f = true)
+	public void ShowGameWinWindow(bool show = true)
 	{
-        if (f)
+        if (show)
         {
             ShowAds();
             // Unlocking only advances when the highest unlocked level is won. With UnlockLevel 5,
@@ -219,7 +219,7 @@ public class GameManagerHUD : MonoBehaviour
                 PlayerPrefs.SetInt("UnlockLevel", curLevel + 1);
             }
         }
-        winDetails.gameWinWindow.SetActive(f);
+        winDetails.gameWinWindow.SetActive(show);
 	}
 
 	public void SetStar(int star)
