@@ -172,10 +172,10 @@ public class GameManagerHUD : MonoBehaviour
         // Throws if the scene name is not an integer. For example, finishing level 20 with
         // TotalLevel 20 gives 21, which returns to the menu.
         int curLevel = int.Parse(Application.loadedLevelName);
-        int totallevel = PlayerPrefs.GetInt("TotalLevel");
+        int totalLevel = PlayerPrefs.GetInt("TotalLevel");
         curLevel++;
 
-        if (curLevel > totallevel)
+        if (curLevel > totalLevel)
         {
             // This adds a second 1-second wait, so leaving from the last level takes about 2
             // seconds.
@@ -212,9 +212,9 @@ public class GameManagerHUD : MonoBehaviour
             ShowAds();
             // Unlocking only advances when the highest unlocked level is won. With UnlockLevel 5,
             // winning level 5 sets it to 6, while winning level 3 leaves it at 5.
-            int curUnLock = PlayerPrefs.GetInt("UnlockLevel");
+            int curUnlock = PlayerPrefs.GetInt("UnlockLevel");
             int curLevel = int.Parse(Application.loadedLevelName);
-            if (curLevel == curUnLock)
+            if (curLevel == curUnlock)
             {
                 PlayerPrefs.SetInt("UnlockLevel", curLevel + 1);
             }

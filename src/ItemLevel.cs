@@ -43,10 +43,10 @@ public class ItemLevel : MonoBehaviour
 
         // Same key as GameManagerHUD.SetStar ("Star" plus the scene name), so level scenes must be
         // named with the unpadded number.
-        string key1 = "Star" + idxLevel;
-        if (!PlayerPrefs.HasKey(key1))
+        string key = "Star" + idxLevel;
+        if (!PlayerPrefs.HasKey(key))
             return;
-        var starNum = PlayerPrefs.GetInt(key1);
+        var starNum = PlayerPrefs.GetInt(key);
         if (starNum == 1)
             star1.SetActive(true);
         else if (starNum == 2)
